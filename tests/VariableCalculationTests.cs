@@ -38,21 +38,28 @@ namespace torneTec.SystemDesk.Components.Tests
         }
 
         /// <summary>
-        /// Writes a target configuration file into a temporary file and returns its name.
+        /// Reads a target configuration through a temporary file, which is deleted afterwards.
         /// </summary>
-        private static string WriteConfig(string content)
+        private static Dictionary<TargetTypeKind, TargetType> ImportConfig(string content)
         {
             string fileName = Path.GetTempFileName();
-            File.WriteAllText(fileName, content);
-            return fileName;
+            try
+            {
+                File.WriteAllText(fileName, content);
+                return VariableCalculation.ImportTargetTypeInfo(fileName);
+            }
+            finally
+            {
+                File.Delete(fileName);
+            }
         }
 
         /// <summary>
-        /// Writes a target configuration holding the given base types.
+        /// Reads a target configuration holding the given base types.
         /// </summary>
-        private static string WriteBaseTypes(params string[] baseTypes)
+        private static Dictionary<TargetTypeKind, TargetType> ImportBaseTypes(params string[] baseTypes)
         {
-            return WriteConfig("<Config name=\"TargetConfig\"><Group name=\"BaseTypes\">" + string.Concat(baseTypes) + "</Group></Config>");
+            return ImportConfig("<Config name=\"TargetConfig\"><Group name=\"BaseTypes\">" + string.Concat(baseTypes) + "</Group></Config>");
         }
 
         /// <summary>
@@ -60,12 +67,12 @@ namespace torneTec.SystemDesk.Components.Tests
         /// </summary>
         private static Dictionary<TargetTypeKind, TargetType> ReadTarget()
         {
-            return VariableCalculation.ImportTargetTypeInfo(WriteBaseTypes(
+            return ImportBaseTypes(
                 BaseType("UInt8", "NumberOfBits", "8", "Alignment", "OneByte"),
                 BaseType("UInt16", "NumberOfBits", "16", "Alignment", "TwoBytes"),
                 BaseType("Int16", "NumberOfBits", "16", "Alignment", "TwoBytes"),
                 BaseType("UInt32", "NumberOfBits", "32", "Alignment", "FourBytes"),
-                BaseType("Struct", "Alignment", "Auto")));
+                BaseType("Struct", "Alignment", "Auto"));
         }
 
         /// <summary>
@@ -83,9 +90,9 @@ namespace torneTec.SystemDesk.Components.Tests
         [Fact]
         public void ImportTargetTypeInfoReadsEachParameter()
         {
-            TargetType type = VariableCalculation.ImportTargetTypeInfo(WriteBaseTypes(BaseType("Int32",
+            TargetType type = ImportBaseTypes(BaseType("Int32",
                 "Description", "signed", "NumberOfBits", "32", "CodedType", "sint32", "Min", "-1.5", "Max", "2.5",
-                "Alignment", "EightBytes", "ByteOrder", "MSW_LAST_MSB_FIRST", "AtomicAccess", "on")))[TargetTypeKind.Int32];
+                "Alignment", "EightBytes", "ByteOrder", "MSW_LAST_MSB_FIRST", "AtomicAccess", "on"))[TargetTypeKind.Int32];
 
             Assert.Equal(TargetTypeKind.Int32, type.TypeKind);
             Assert.Equal("signed", type.Description);
@@ -101,9 +108,9 @@ namespace torneTec.SystemDesk.Components.Tests
         [Fact]
         public void ImportTargetTypeInfoFallsBackOnUnreadableValuesAndSkipsUnknownTypes()
         {
-            Dictionary<TargetTypeKind, TargetType> types = VariableCalculation.ImportTargetTypeInfo(WriteBaseTypes(
+            Dictionary<TargetTypeKind, TargetType> types = ImportBaseTypes(
                 BaseType("UInt64", "NumberOfBits", "64"),
-                BaseType("Float32", "NumberOfBits", "many", "Min", "low", "Max", "high", "Alignment", "Odd")));
+                BaseType("Float32", "NumberOfBits", "many", "Min", "low", "Max", "high", "Alignment", "Odd"));
 
             TargetType type = Assert.Single(types.Values);
             Assert.Equal(TargetTypeKind.Float32, type.TypeKind);
@@ -127,7 +134,7 @@ namespace torneTec.SystemDesk.Components.Tests
         [InlineData("<Config name=\"TargetConfig\"><Group name=\"Other\"/></Config>", "BaseTypes")]
         public void ImportTargetTypeInfoThrowsForMissingNode(string content, string node)
         {
-            Exception e = Assert.Throws<Exception>(() => VariableCalculation.ImportTargetTypeInfo(WriteConfig(content)));
+            Exception e = Assert.Throws<Exception>(() => ImportConfig(content));
             Assert.Equal("Child node for " + node + " not found", e.Message);
         }
 
@@ -136,9 +143,7 @@ namespace torneTec.SystemDesk.Components.Tests
         [InlineData("AtomicAccess")]
         public void ImportTargetTypeInfoThrowsForUnknownValue(string parameter)
         {
-            string fileName = WriteBaseTypes(BaseType("UInt8", parameter, "sideways"));
-
-            Exception e = Assert.Throws<Exception>(() => VariableCalculation.ImportTargetTypeInfo(fileName));
+            Exception e = Assert.Throws<Exception>(() => ImportBaseTypes(BaseType("UInt8", parameter, "sideways")));
             Assert.Equal("Value for XML node not supported.", e.Message);
         }
 
