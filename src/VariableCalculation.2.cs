@@ -71,12 +71,12 @@ namespace torneTec.SystemDesk.Components
                             switch (paraName)
                             {
                                 case "Description":
-                                    baseType.Description = node.FirstChild.Value;
+                                    baseType.Description = node.InnerText;
                                     break;
                                 case "NumberOfBits":
                                     try
                                     {
-                                        baseType.NumberOfBits = Convert.ToUInt32(node.FirstChild.Value);
+                                        baseType.NumberOfBits = Convert.ToUInt32(node.InnerText);
                                     }
                                     catch (FormatException)
                                     {
@@ -90,12 +90,12 @@ namespace torneTec.SystemDesk.Components
                                     }
                                     break;
                                 case "CodedType":
-                                    baseType.CodedType = node.FirstChild.Value;
+                                    baseType.CodedType = node.InnerText;
                                     break;
                                 case "Min":
                                     try
                                     {
-                                        baseType.Min = Convert.ToDouble(node.FirstChild.Value, ci.NumberFormat);
+                                        baseType.Min = Convert.ToDouble(node.InnerText, ci.NumberFormat);
                                     }
                                     catch (FormatException)
                                     {
@@ -110,7 +110,7 @@ namespace torneTec.SystemDesk.Components
                                 case "Max":
                                     try
                                     {
-                                        baseType.Max = Convert.ToDouble(node.FirstChild.Value, ci.NumberFormat);
+                                        baseType.Max = Convert.ToDouble(node.InnerText, ci.NumberFormat);
                                     }
                                     catch (FormatException)
                                     {
@@ -122,7 +122,7 @@ namespace torneTec.SystemDesk.Components
                                     }
                                     break;
                                 case "Alignment":
-                                    switch ( node.FirstChild.Value)
+                                    switch ( node.InnerText)
                                     {
                                         case "OneByte":
                                             baseType.Alignment = TargetAlignment.OneByte;
@@ -151,7 +151,7 @@ namespace torneTec.SystemDesk.Components
                                     }
                                     break;
                                 case "ByteOrder":
-                                    switch (node.FirstChild.Value)
+                                    switch (node.InnerText)
                                     {
                                         case "MSB_FIRST":
                                             baseType.ByteOrder = TargetByteOrder.MsbFirst;
@@ -172,7 +172,7 @@ namespace torneTec.SystemDesk.Components
                                     }
                                     break;
                                 case "AtomicAccess":
-                                    switch (node.FirstChild.Value)
+                                    switch (node.InnerText)
                                     {
                                         case "on":
                                             baseType.IsAtomicAccessible = true;

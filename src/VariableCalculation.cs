@@ -25,8 +25,9 @@ namespace torneTec.SystemDesk.Components
             XmlDocument doc = new XmlDocument();
             XmlElement typedef = doc.CreateElement("Typedef");
             doc.AppendChild(typedef);
-            //split first part and parts separated by + when parse the formula
-            Match match = Regex.Match(formula, @"(\w+)((\s*\+\s*)((\w*)(\{.*\})?(\(\d+\))?(\[\d+\])?))*");
+            //split first part and parts separated by + when parse the formula; braces are matched
+            //in pairs, so each STRUCT{...} part ends at its own closing brace
+            Match match = Regex.Match(formula, @"(\w+)((\s*\+\s*)((\w*)(\{(?>[^{}]+|\{(?<open>)|\}(?<-open>))*(?(open)(?!))\})?(\(\d+\))?(\[\d+\])?))*");
             //first part is specified struct type name
             string typeName = match.Groups[1].Value;
             // This is set before any components are appended so the root attributes come first in
@@ -76,7 +77,7 @@ namespace torneTec.SystemDesk.Components
                     // A " + " is put in front so that the first inner member matches the same
                     // repeated "+ part" pattern as the others; without it, the first member would
                     // be lost.
-                    Match structMatch = Regex.Match(" + " +  innerMatch.Groups[1].Value, @"(\s*\+\s*((\w*)(\{.*\})?(\(\d+\))?(\[\d+\])?))*");
+                    Match structMatch = Regex.Match(" + " +  innerMatch.Groups[1].Value, @"(\s*\+\s*((\w*)(\{(?>[^{}]+|\{(?<open>)|\}(?<-open>))*(?(open)(?!))\})?(\(\d+\))?(\[\d+\])?))*");
                     XmlElement structcompon = GenerateComponentInfo(doc, structMatch.Groups[2].Captures);
                     typedef.AppendChild(structcompon);
                 }
@@ -443,10 +444,9 @@ namespace torneTec.SystemDesk.Components
             XmlNode typedef = typeInfo.SelectSingleNode("/Typedef");
             if (typedef != null)
             {
-                // SearchElement returns the root itself when nothing is marked, so the root's
-                // AddressOffset is reported in that case.
+                // SearchElement returns null when nothing is marked, and false is returned then.
                 XmlNode node = SearchElement(typedef);
-                XmlAttribute offsetAttribute = (XmlAttribute)node.Attributes.GetNamedItem("AddressOffset");
+                XmlAttribute offsetAttribute = node == null ? null : (XmlAttribute)node.Attributes.GetNamedItem("AddressOffset");
                 if (offsetAttribute != null)
                 {
                     offset = uint.Parse(offsetAttribute.Value);
@@ -483,9 +483,8 @@ namespace torneTec.SystemDesk.Components
                         }
                     }
                 }
-                // The node that carries the mark, or whose marked member has no deeper mark, is
-                // returned.
-                return typedef;
+                // No member is marked at this level, so the caller takes the marked node itself.
+                return null;
             }
             return null;               
         }
@@ -498,8 +497,9 @@ namespace torneTec.SystemDesk.Components
         /// <returns>size of struct</returns>
         private static uint GetStructSize(XmlNode typedef, Dictionary<TargetTypeKind, TargetType> targetBaseTypes)
         {
-            // The size is the sum of member sizes, each padded up to the struct alignment; for
-            // example, UINT8 plus UINT32 with alignment 4 gives 4 + 4 = 8. Width is not included.
+            // The size is the sum of member sizes times their Width, each padded up to a multiple
+            // of the struct alignment; for example, UINT8(5) plus UINT32 with alignment 4 gives
+            // 8 + 4 = 12.
             uint size = 0;
             
             TargetType baseType = GetTargetBaseType(typedef, targetBaseTypes);
@@ -513,9 +513,14 @@ namespace torneTec.SystemDesk.Components
                     foreach (XmlNode componentTypeDef in xmlNodeList)
                     {
                         uint componentSize = GetStructSize(componentTypeDef, targetBaseTypes);
-                        if (componentSize < parentalighment)
+                        XmlAttribute widthAttr = (XmlAttribute)componentTypeDef.Attributes.GetNamedItem("Width");
+                        if (widthAttr != null)
                         {
-                            componentSize = parentalighment;
+                            componentSize *= uint.Parse(widthAttr.Value);
+                        }
+                        if (componentSize % parentalighment != 0)
+                        {
+                            componentSize += parentalighment - componentSize % parentalighment;
                         }
                         size += componentSize;
                     }

@@ -110,10 +110,11 @@ namespace torneTec.SystemDesk.Components.Tests
         {
             Dictionary<TargetTypeKind, TargetType> types = ImportBaseTypes(
                 BaseType("UInt64", "NumberOfBits", "64"),
-                BaseType("Float32", "NumberOfBits", "many", "Min", "low", "Max", "high", "Alignment", "Odd"));
+                BaseType("Float32", "Description", "", "NumberOfBits", "many", "Min", "low", "Max", "high", "Alignment", "Odd"));
 
             TargetType type = Assert.Single(types.Values);
             Assert.Equal(TargetTypeKind.Float32, type.TypeKind);
+            Assert.Equal("", type.Description);
             Assert.Equal(8u, type.NumberOfBits);
             Assert.Equal(double.MinValue, type.Min);
             Assert.Equal(double.MaxValue, type.Max);
@@ -162,6 +163,9 @@ namespace torneTec.SystemDesk.Components.Tests
                 + "<Typedef SymbolName=\"\" BaseType=\"SINT16\" />"
                 + "<Typedef SymbolName=\"\" BaseType=\"STRUCT\"><Components><Typedef SymbolName=\"\" BaseType=\"UINT8\" Mark=\"1\" /></Components></Typedef>"
                 + "</Components></Typedef></Components></Typedef>", typeInfo.OuterXml);
+
+            string siblings = "S + STRUCT{STRUCT{UINT8} + STRUCT{UINT16}} + STRUCT{SINT16}";
+            Assert.Equal(siblings, VariableCalculation.GenerateAdressFormula(VariableCalculation.GenerateTypeInfo(siblings)));
         }
 
         [Fact]
@@ -186,6 +190,10 @@ namespace torneTec.SystemDesk.Components.Tests
 
             IEnumerable<string> offsets = typeInfo.SelectNodes("//Typedef").Cast<XmlElement>().Select(e => e.GetAttribute("AddressOffset"));
             Assert.Equal(new[] { "0", "0", "12", "24", "24", "26", "32" }, offsets);
+
+            typeInfo.LoadXml(Layout("S + STRUCT{UINT8(3) + UINT16}(2)[1] + UINT8"));
+            offsets = typeInfo.SelectNodes("//Typedef").Cast<XmlElement>().Select(e => e.GetAttribute("AddressOffset"));
+            Assert.Equal(new[] { "0", "6", "6", "10", "12" }, offsets);
         }
 
         [Fact]
@@ -216,10 +224,10 @@ namespace torneTec.SystemDesk.Components.Tests
         }
 
         [Fact]
-        public void GetOffsetOfMarkedElementGivesRootWithoutMark()
+        public void GetOffsetOfMarkedElementFailsWithoutMark()
         {
             uint offset;
-            Assert.True(VariableCalculation.GetOffsetOfMarkedElement(Layout("S + UINT8 + UINT16"), out offset));
+            Assert.False(VariableCalculation.GetOffsetOfMarkedElement(Layout("S + UINT8 + UINT16"), out offset));
             Assert.Equal(0u, offset);
         }
 
