@@ -25,9 +25,8 @@ namespace torneTec.SystemDesk.Components
             XmlDocument doc = new XmlDocument();
             XmlElement typedef = doc.CreateElement("Typedef");
             doc.AppendChild(typedef);
-            //split first part and parts separated by + when parse the formula; braces are matched
-            //in pairs, so each STRUCT{...} part ends at its own closing brace
-            Match match = Regex.Match(formula, @"(\w+)((\s*\+\s*)((\w*)(\{(?>[^{}]+|\{(?<open>)|\}(?<-open>))*(?(open)(?!))\})?(\(\d+\))?(\[\d+\])?))*");
+            //split first part and parts separated by + when parse the formula
+            Match match = Regex.Match(formula, @"(\w+)((\s*\+\s*)((\w*)" + BracedMembersPattern + @"(\(\d+\))?(\[\d+\])?))*");
             //first part is specified struct type name
             string typeName = match.Groups[1].Value;
             // This is set before any components are appended so the root attributes come first in
@@ -77,7 +76,7 @@ namespace torneTec.SystemDesk.Components
                     // A " + " is put in front so that the first inner member matches the same
                     // repeated "+ part" pattern as the others; without it, the first member would
                     // be lost.
-                    Match structMatch = Regex.Match(" + " +  innerMatch.Groups[1].Value, @"(\s*\+\s*((\w*)(\{(?>[^{}]+|\{(?<open>)|\}(?<-open>))*(?(open)(?!))\})?(\(\d+\))?(\[\d+\])?))*");
+                    Match structMatch = Regex.Match(" + " +  innerMatch.Groups[1].Value, @"(\s*\+\s*((\w*)" + BracedMembersPattern + @"(\(\d+\))?(\[\d+\])?))*");
                     XmlElement structcompon = GenerateComponentInfo(doc, structMatch.Groups[2].Captures);
                     typedef.AppendChild(structcompon);
                 }
@@ -483,9 +482,8 @@ namespace torneTec.SystemDesk.Components
                         }
                     }
                 }
-                // No member is marked at this level, so the caller takes the marked node itself.
-                return null;
             }
+            // No member is marked at this level, so the caller takes the marked node itself.
             return null;               
         }
 
@@ -611,6 +609,12 @@ namespace torneTec.SystemDesk.Components
             }
             return tType;
         }
+
+        /// <summary>
+        /// Optional braced member list of a STRUCT part; braces are matched in pairs, so the
+        /// part ends at its own closing brace and not at a later struct's.
+        /// </summary>
+        private const string BracedMembersPattern = @"(\{(?>[^{}]+|\{(?<open>)|\}(?<-open>))*(?(open)(?!))\})?";
 
         /// <summary>
         /// Transfer type name in type info explicit to target type
