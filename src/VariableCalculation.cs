@@ -38,11 +38,9 @@ namespace torneTec.SystemDesk.Components
             {
                 // Group 2 repeats once per " + component" part, so its Captures hold each
                 // component in order, for example " + UINT8(4)" and " + STRUCT{SINT16}".
-                XmlElement xmlCapture = GenerateComponentInfo(doc, match.Groups[2].Captures);
-
                 // No Components element is added when the formula has no "+" part, so a bare
                 // "MyStruct" yields a Typedef with no children.
-                typedef.AppendChild(xmlCapture);
+                typedef.AppendChild(GenerateComponentInfo(doc, match.Groups[2].Captures));
             }
             return doc;
         }
@@ -77,8 +75,7 @@ namespace torneTec.SystemDesk.Components
                     // repeated "+ part" pattern as the others; without it, the first member would
                     // be lost.
                     Match structMatch = Regex.Match(" + " +  innerMatch.Groups[1].Value, @"(\s*\+\s*((\w*)" + BracedMembersPattern + @"(\(\d+\))?(\[\d+\])?))*");
-                    XmlElement structcompon = GenerateComponentInfo(doc, structMatch.Groups[2].Captures);
-                    typedef.AppendChild(structcompon);
+                    typedef.AppendChild(GenerateComponentInfo(doc, structMatch.Groups[2].Captures));
                 }
                 //width info
                 if (comMatch.Groups[4].Success)
