@@ -542,7 +542,7 @@ namespace torneTec.SystemDesk.Components
             TargetType baseType = GetTargetBaseType(typedef, targetBaseTypes);
             // Only structs with Auto (0) alignment take the largest alignment of their members; an
             // explicit alignment is used as is.
-            if (baseType.TypeKind == TargetTypeKind.Struct && (byte)baseType.Alignment == 0)
+            if (baseType.TypeKind == TargetTypeKind.Struct && baseType.Alignment == TargetAlignment.Auto)
             {
                 XmlNodeList xmlNodeList = typedef.SelectNodes("Components/Typedef");
                 if (xmlNodeList != null)
