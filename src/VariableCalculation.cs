@@ -183,9 +183,9 @@ namespace torneTec.SystemDesk.Components
                 if (xmlNodeList != null)
                 {
                     //all components except the first one must be separated by +. the first one in struct must not separated, so can't use foreach
-                    for (int count = 0; count < xmlNodeList.Count; count++)
+                    for (int index = 0; index < xmlNodeList.Count; index++)
                     {
-                        XmlNode comNode = xmlNodeList[count];
+                        XmlNode comNode = xmlNodeList[index];
                         
                         //get base type info
                         if (comNode.Attributes != null)
@@ -220,7 +220,7 @@ namespace torneTec.SystemDesk.Components
                             }
 
                             //separate components by " + ", except after the last component
-                            if (count < xmlNodeList.Count - 1)
+                            if (index < xmlNodeList.Count - 1)
                             {
                                 // The separator goes between members only, so "A + B" never gets a
                                 // trailing " + ".
@@ -275,8 +275,8 @@ namespace torneTec.SystemDesk.Components
             if (structTypedef != null)
             {
                 //if the root element doesn't have basetype attribute, return;
-                XmlAttribute BaseType = (XmlAttribute)structTypedef.Attributes.GetNamedItem("BaseType");
-                if (BaseType != null)
+                XmlAttribute baseTypeAttribute = (XmlAttribute)structTypedef.Attributes.GetNamedItem("BaseType");
+                if (baseTypeAttribute != null)
                 {
                     // Offsets are counted from zero at the root struct and are carried through
                     // every recursive call by reference.
@@ -366,11 +366,11 @@ namespace torneTec.SystemDesk.Components
                 if (xmlNodeList != null)
                 {
                     //max alignment of this struct
-                    uint parentOfParentAlignment = GetMaxAlignment(typedef, targetBaseTypes);                    
+                    uint structAlignment = GetMaxAlignment(typedef, targetBaseTypes);                    
 
                     foreach (XmlNode comTypedef in xmlNodeList)
                     {                        
-                        CalculateAdress(comTypedef, targetBaseTypes, ref addressOffset, parentOfParentAlignment, parentOffset);
+                        CalculateAdress(comTypedef, targetBaseTypes, ref addressOffset, structAlignment, parentOffset);
                     }
                 }
 
@@ -504,7 +504,7 @@ namespace torneTec.SystemDesk.Components
                 if (xmlNodeList != null)
                 {
                     //struct alignment
-                    uint parentalighment = GetMaxAlignment(typedef, targetBaseTypes);
+                    uint structAlignment = GetMaxAlignment(typedef, targetBaseTypes);
                     foreach (XmlNode componentTypeDef in xmlNodeList)
                     {
                         uint componentSize = GetStructSize(componentTypeDef, targetBaseTypes);
@@ -513,9 +513,9 @@ namespace torneTec.SystemDesk.Components
                         {
                             componentSize *= uint.Parse(widthAttr.Value);
                         }
-                        if (componentSize % parentalighment != 0)
+                        if (componentSize % structAlignment != 0)
                         {
-                            componentSize += parentalighment - componentSize % parentalighment;
+                            componentSize += structAlignment - componentSize % structAlignment;
                         }
                         size += componentSize;
                     }
@@ -549,10 +549,10 @@ namespace torneTec.SystemDesk.Components
                 {
                     foreach (XmlNode componentTypeDef in xmlNodeList)
                     {
-                        uint componentAligment = GetMaxAlignment(componentTypeDef, targetBaseTypes);
-                        if (componentAligment > maxAlignment)
+                        uint componentAlignment = GetMaxAlignment(componentTypeDef, targetBaseTypes);
+                        if (componentAlignment > maxAlignment)
                         {
-                            maxAlignment = componentAligment;
+                            maxAlignment = componentAlignment;
                         }
                     }
                 }
