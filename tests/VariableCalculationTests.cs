@@ -13,7 +13,7 @@ using Xunit;
 namespace torneTec.SystemDesk.Components.Tests
 {
     /// <summary>
-    /// Tests of the jobs of VariableCalculation, joined as a host joins them.
+    /// Tests of VariableCalculation, called as a host calls it.
     /// </summary>
     public class VariableCalculationTests
     {
