@@ -7,7 +7,7 @@ using torneTec.SystemDesk.Entities.SoftwareSystems.Datatype;
 namespace torneTec.SystemDesk.Components
 {
     /// <summary>
-    /// Information about a22l variable 
+    /// Information about an A2L variable
     /// </summary>
     public interface IVariableInfo
     {
